@@ -1,3 +1,5 @@
+using System.Linq;
+
 using melveLia.MedullaClr.MediaClr;
 
 namespace melveLia.SDK.CameraCalibrationClr
@@ -30,6 +32,29 @@ namespace melveLia.SDK.CameraCalibrationClr
       GridBounds = System.Drawing.RectangleF.Empty;
       GridMid = System.Drawing.PointF.Empty;
       Ready = false;
+    }
+
+    internal unsafe void Assign(melveLia.SDK.CameraCalibration.CalibCvApp.CFrameCharacteristics* cFChars)
+    {
+      Timestamp = new TimeCode(cFChars->Timestamp);
+      Corners = new System.Drawing.PointF[cFChars->CornerCount];
+      for (int i = 0; i < Corners.Length; ++i)
+        Corners[i] = new System.Drawing.PointF(cFChars->Corners[2 * i], cFChars->Corners[2 * i + 1]);
+
+      // Corners run row by row, so the grid's outer corners are the ends of the first and last rows.
+      int last = Corners.Length - 1, columns = cFChars->Columns;
+      ProjectionBoundPoints = new[] { Corners[0], Corners[columns - 1], Corners[last], Corners[last - columns + 1] };
+      float left = Corners.Min(p => p.X), top = Corners.Min(p => p.Y);
+      GridBounds = new System.Drawing.RectangleF(left, top, Corners.Max(p => p.X) - left, Corners.Max(p => p.Y) - top);
+      GridMid = new System.Drawing.PointF(Corners.Average(p => p.X), Corners.Average(p => p.Y));
+
+      TranslationX = cFChars->Pose[0];
+      TranslationY = cFChars->Pose[1];
+      TranslationZ = cFChars->Pose[2];
+      AngleX = cFChars->Pose[3];
+      AngleY = cFChars->Pose[4];
+      AngleZ = cFChars->Pose[5];
+      Ready = true;
     }
   }
 }
