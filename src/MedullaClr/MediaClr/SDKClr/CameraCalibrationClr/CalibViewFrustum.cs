@@ -19,9 +19,9 @@ namespace melveLia.MedullaClr.MediaClr.SDKClr.CameraCalibrationClr
     //--------------------------------------------------------------------
     private unsafe void DeleteViewFrustum()
     {
-      // The pointer is not nulled afterwards, so a second Dispose passes the same pointer to
-      // Delete again.
+      // The pointer is nulled afterwards, so a second Dispose passes null to Delete.
       NativeMethods.Delete((void*)ViewFrustum);
+      ViewFrustum = null;
     }
     //--------------------------------------------------------------------
     protected virtual void Dispose(bool disposing)
