@@ -15,8 +15,7 @@ namespace melveLia.MedullaClr.MediaClr.SDKClr.CameraCalibrationClr
         public unsafe static string ToString(std.NativeHandle* s)
         {
             // The native buffer is read as a null-terminated UTF-16 string.
-            IntPtr temp = new IntPtr(NativeMethods.GetBuffer(s));
-            return System.Runtime.InteropServices.Marshal.PtrToStringUni(temp);
+            return System.Runtime.InteropServices.Marshal.PtrToStringUni(new IntPtr(NativeMethods.GetBuffer(s)));
         }
 
         public unsafe static void CopyIntrinsic(System.ValueType cam, IntPtr dstPtr)

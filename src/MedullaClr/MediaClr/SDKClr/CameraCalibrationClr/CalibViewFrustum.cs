@@ -20,7 +20,7 @@ namespace melveLia.MedullaClr.MediaClr.SDKClr.CameraCalibrationClr
     private unsafe void DeleteViewFrustum()
     {
       // The pointer is nulled afterwards, so a second Dispose passes null to Delete.
-      NativeMethods.Delete((void*)ViewFrustum);
+      NativeMethods.Delete(ViewFrustum);
       ViewFrustum = null;
     }
     //--------------------------------------------------------------------
